@@ -1,0 +1,114 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Interactivity;
+using System.Windows.Media;
+
+namespace DorlaNo.Behaviors
+{
+    /// <summary>
+    /// Title-bar behaviour: a left press on MinimizeButton minimises, on CloseButton closes, and on
+    /// anything that is not a Button starts a window drag.
+    /// </summary>
+    public class CustomWindowBehavior : Behavior<FrameworkElement>
+    {
+        public static readonly DependencyProperty TargetProperty =
+            DependencyProperty.Register("Target", typeof(FrameworkElement), typeof(CustomWindowBehavior),
+                new PropertyMetadata(null));
+
+        private FrameworkElement _window;
+
+        public FrameworkElement Target
+        {
+            get { return (FrameworkElement)GetValue(TargetProperty); }
+            set { SetValue(TargetProperty, value); }
+        }
+
+        protected override void OnAttached()
+        {
+            AssociatedObject.MouseLeftButtonDown += OnMouseLeftButtonDown;
+            // Bubbling and preview are both hooked, so one press can fire twice; a second Close or
+            // minimise on the same window is expected to have no further effect.
+            AssociatedObject.PreviewMouseLeftButtonDown += OnMouseLeftButtonDown;
+            base.OnAttached();
+        }
+
+        protected override void OnDetaching()
+        {
+            AssociatedObject.MouseLeftButtonDown -= OnMouseLeftButtonDown;
+            AssociatedObject.PreviewMouseLeftButtonDown -= OnMouseLeftButtonDown;
+            base.OnDetaching();
+        }
+
+        private void OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+
+            // Target, when set, is the element whose ancestor Window is used; otherwise the
+            // associated element itself.
+            var target = Target ?? AssociatedObject;
+            // locate the parent Window
+            _window = FindParent<Window>(target);
+
+            
+            // decide what to do
+            var sourceButtonType = e.Source.GetType().Name;
+
+            switch (sourceButtonType)
+            {
+                case "Button":
+                    var button = e.Source as Button;
+
+                    // Other named buttons deliberately do nothing, so clicks on them neither drag
+                    // nor change the window.
+                    switch (button.Name)
+                    {
+                        case "MinimizeButton":
+                            (_window as Window).WindowState = WindowState.Minimized;
+                            break;
+
+                        case "CloseButton":
+                            (_window as Window).Close();
+                            break;
+
+                        default:
+                            break;
+                    }
+
+                    break;
+
+                // DragMove must be called while the left button is down; it blocks until release.
+                case "Border":
+                    (_window as Window).DragMove();
+                    break;
+
+                default:
+                    (_window as Window).DragMove();
+                    break;
+
+            }
+
+        }
+
+        /// <summary>
+        /// Walks only the visual tree and starts at the parent, so current itself is never returned
+        /// even if it is a T; returns null at the root.
+        /// </summary>
+        public static T FindParent<T>(DependencyObject current) where T : DependencyObject
+        {
+            // get parent item
+            DependencyObject parent = VisualTreeHelper.GetParent(current);
+
+            // we've reached the end of the tree
+            if (parent == null) return null;
+
+            // check if the parent matches the dependency object
+            T parentWithConvert = parent as T;
+            if (parentWithConvert != null)
+                return parentWithConvert;
+
+            // use recursion until it reaches a Window
+            return FindParent<T>(parent);
+        }
+
+    }
+}
