@@ -26,16 +26,14 @@ namespace DorlaNo.Behaviors
 
         protected override void OnAttached()
         {
-            AssociatedObject.MouseLeftButtonDown += OnMouseLeftButtonDown;
-            // Bubbling and preview are both hooked, so one press can fire twice; a second Close or
-            // minimise on the same window is expected to have no further effect.
+            // Only the preview is hooked: a Button marks the bubbling press handled, and a second
+            // DragMove after the first has returned would throw with the button up.
             AssociatedObject.PreviewMouseLeftButtonDown += OnMouseLeftButtonDown;
             base.OnAttached();
         }
 
         protected override void OnDetaching()
         {
-            AssociatedObject.MouseLeftButtonDown -= OnMouseLeftButtonDown;
             AssociatedObject.PreviewMouseLeftButtonDown -= OnMouseLeftButtonDown;
             base.OnDetaching();
         }
