@@ -16,7 +16,7 @@ namespace DorlaNo.Behaviors
             DependencyProperty.Register("Target", typeof(FrameworkElement), typeof(CustomWindowBehavior),
                 new PropertyMetadata(null));
 
-        private FrameworkElement _window;
+        private Window _window;
 
         public FrameworkElement Target
         {
@@ -61,11 +61,11 @@ namespace DorlaNo.Behaviors
                     switch (button.Name)
                     {
                         case "MinimizeButton":
-                            (_window as Window).WindowState = WindowState.Minimized;
+                            _window.WindowState = WindowState.Minimized;
                             break;
 
                         case "CloseButton":
-                            (_window as Window).Close();
+                            _window.Close();
                             break;
 
                         default:
@@ -76,11 +76,11 @@ namespace DorlaNo.Behaviors
 
                 // DragMove must be called while the left button is down; it blocks until release.
                 case "Border":
-                    (_window as Window).DragMove();
+                    _window.DragMove();
                     break;
 
                 default:
-                    (_window as Window).DragMove();
+                    _window.DragMove();
                     break;
 
             }
