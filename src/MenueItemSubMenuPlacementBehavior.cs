@@ -97,7 +97,7 @@ namespace DorlaNo.Behaviors
         {
             // Place the popup immediately below the menu (similar to how a ContextMenu is rendered).
             double x = offset.X;
-            double y = offset.Y + ((AssociatedObject.ActualHeight) * 1);
+            double y = offset.Y + AssociatedObject.ActualHeight;
 
             return new System.Windows.Controls.Primitives.CustomPopupPlacement[]
             {
