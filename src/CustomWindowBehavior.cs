@@ -49,9 +49,9 @@ namespace DorlaNo.Behaviors
 
             
             // decide what to do
-            var sourceButtonType = e.Source.GetType().Name;
+            var sourceTypeName = e.Source.GetType().Name;
 
-            switch (sourceButtonType)
+            switch (sourceTypeName)
             {
                 case "Button":
                     var button = e.Source as Button;

@@ -47,9 +47,9 @@ namespace DorlaNo.Behaviors
         {
             // Matching on the exact type name means subclasses of Button, such as ToggleButton,
             // fall through to the default and are ignored.
-            var sourceButtonType = e.Source.GetType().Name;
+            var sourceTypeName = e.Source.GetType().Name;
 
-            switch (sourceButtonType)
+            switch (sourceTypeName)
             {
                 case "Button":
                     var button = e.Source as Button;
@@ -94,9 +94,9 @@ namespace DorlaNo.Behaviors
         /// </summary>
         private void OnMouseLeave(object sender, MouseEventArgs e)
         {
-            var sourceButtonType = e.Source.GetType().Name;
+            var sourceTypeName = e.Source.GetType().Name;
 
-            switch (sourceButtonType)
+            switch (sourceTypeName)
             {
                 case "Button":
                     var button = e.Source as Button;
@@ -136,9 +136,9 @@ namespace DorlaNo.Behaviors
         /// </summary>
         private void OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            var sourceButtonType = e.Source.GetType().Name;
+            var sourceTypeName = e.Source.GetType().Name;
 
-            switch (sourceButtonType)
+            switch (sourceTypeName)
             {
                 case "Button":
                     var button = e.Source as Button;
