@@ -100,9 +100,9 @@ namespace DorlaNo.Behaviors
             if (parent == null) return null;
 
             // check if the parent matches the dependency object
-            T parentWithConvert = parent as T;
-            if (parentWithConvert != null)
-                return parentWithConvert;
+            T typedParent = parent as T;
+            if (typedParent != null)
+                return typedParent;
 
             // use recursion until it reaches a Window
             return FindParent<T>(parent);
